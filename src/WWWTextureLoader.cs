@@ -1,0 +1,29 @@
+using System.Collections;
+using UnityEngine;
+
+public class WWWTextureLoader : EventDispatcher
+{
+    private string _url;
+
+    public static WWWTextureLoader Create()
+    {
+        GameObject loaderObject = new GameObject("WWWTextureLoader");
+        return loaderObject.AddComponent<WWWTextureLoader>();
+    }
+
+    public void LoadTexture(string url)
+    {
+        _url = url;
+        // The coroutine runs on this component, so its GameObject must stay active until "loaded"
+        // fires.
+        StartCoroutine(LoadCoroutin());
+    }
+
+    private IEnumerator LoadCoroutin()
+    {
+        WWW request = new WWW(_url);
+        yield return request;
+        // Dispatches only after the request completes, then reads the texture.
+        dispatch("loaded", request.texture);
+    }
+}
