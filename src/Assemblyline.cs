@@ -40,7 +40,8 @@ public class Assemblyline : MonoBehaviour
         // moves 0.04 units.
         float distance = Mathf.Lerp(0f, BlockSize, Time.smoothDeltaTime) * FKSingleton<Game>.Instance.GameSpeed;
         
-        _blocks.ForEach(delegate(GameObject obj)
+        // Over a copy, as _blocks is changed while the blocks are moved
+        new List<GameObject>(_blocks).ForEach(delegate(GameObject obj)
         {
             Vector3 localPosition = obj.transform.localPosition;
             localPosition.y = ((direction == AssemblylineDirection.Up) ? (localPosition.y + distance) : (localPosition.y - distance));
@@ -74,12 +75,13 @@ public class Assemblyline : MonoBehaviour
             }
             else if (localPosition.y > StartPoint.transform.localPosition.y && direction == AssemblylineDirection.Up)
             {
-                // Mirrors the Down case: a block above StartPoint goes below the bottom block.
+                // Mirrors the Down case: a block above StartPoint goes below the bottom block,
+                // which is still to move this step.
                 _blocks.Remove(obj);
 
                 GameObject lastBlock = _blocks[_blocks.Count - 1];
                 Vector3 localPosition3 = lastBlock.transform.localPosition;
-                localPosition3.y = localPosition3.y - BlockSize;
+                localPosition3.y = localPosition3.y - BlockSize + distance;
                 obj.transform.localPosition = localPosition3;
 
                 _blocks.Add(obj);

@@ -31,7 +31,7 @@ public class Data : FKSingleton<Data> {
 	/// Kittens appear only while playing. During the tutorial every item is a kitten; afterwards a
 	/// kitten comes with chance 1 - KittenSpawnRandomizer (0.25 by default), never two in a row.
 	/// </summary>
-	public Sprite GetRandomSprite (Sprite previousSprite) {
+	public Sprite GetRandomSprite (Sprite previousSprite = null) {
 		if (FKSingleton<Game>.Instance.Playing) {
 			if (FKSingleton<Game>.Instance.TutorialLeft.Complete && FKSingleton<Game>.Instance.TutorialRight.Complete) {
 				if (!IsKitten(previousSprite) && UnityEngine.Random.value > KittenSpawnRandomizer) {

@@ -91,7 +91,7 @@ public class StartScreen : MonoBehaviour {
 		{
 			// In the free edition the extra modes only open the store page. Handlers stay
 			// subscribed, so the menu remains usable afterwards.
-			if ( Game.Instance.appType == Game.ApplicationType.FreeWithGameModes )
+			if ( Game.Instance.appType == Game.ApplicationType.Free )
 			{
 				if ( gesture.pickObject == ButtonArcade || gesture.pickObject == ButtonBroken )
 				{
