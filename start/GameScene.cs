@@ -207,9 +207,12 @@ public class GameScene
 		}
 	}
 
+	/// <summary>
+	/// A touch at a screen pixel, origin bottom left, held for 0.1 seconds.
+	/// </summary>
 	public void Tap(float x, float y)
 	{
-		EasyTouch.Touch(new Vector2(x, y));
+		EasyTouch.Touch(new Vector2(x, y), () => Wait(0.1f));
 	}
 
 	/// <summary>

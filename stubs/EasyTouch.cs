@@ -23,9 +23,10 @@ public static class EasyTouch
 	public static event Action<Gesture> On_TouchUp;
 
 	/// <summary>
-	/// A finger put down and lifted at a screen pixel.
+	/// A finger put down at a screen pixel and lifted after whileDown, where the host lets time
+	/// pass.
 	/// </summary>
-	public static void Touch(Vector2 position)
+	public static void Touch(Vector2 position, Action whileDown = null)
 	{
 		Vector3 point = Engine.ScreenToWorld(position);
 		var gesture = new Gesture
@@ -36,6 +37,7 @@ public static class EasyTouch
 				.OrderBy(c => c.transform.position.z).Select(c => c.gameObject).FirstOrDefault()
 		};
 		Raise(On_TouchStart, gesture);
+		whileDown?.Invoke();
 		Raise(On_TouchUp, gesture);
 	}
 

@@ -23,12 +23,16 @@ public class iTween : MonoBehaviour
 	Action<float> apply;
 
 	/// <summary>
-	/// A new tween replaces a running one of the same kind on the object. begin reads the start
+	/// A new tween replaces a running one of the same kind on the object; value tweens, of no
+	/// kind, run beside each other, the newest setting last. begin reads the start
 	/// values once the delay has passed and gives what sets the value for an eased progress.
 	/// </summary>
 	static void Launch(GameObject target, Hashtable args, string kind, Func<Transform, Action<float>> begin)
 	{
-		Stop(target, kind);
+		if (kind != null)
+		{
+			Stop(target, kind);
+		}
 		iTween tween = target.AddComponent<iTween>();
 		tween.args = args;
 		tween.kind = kind;
@@ -246,7 +250,7 @@ public class iTween : MonoBehaviour
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
 		float from = Number(args, "from", 0f), to = Number(args, "to", 0f);
-		Launch(target, args, "value " + args["onupdate"], t =>
+		Launch(target, args, null, t =>
 			e => target.SendMessage((string)args["onupdate"], from + (to - from) * e, SendMessageOptions.DontRequireReceiver));
 	}
 }
