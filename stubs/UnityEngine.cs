@@ -721,7 +721,11 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			task = Task.Run(() => Get(url));
-			lock (pending) pending.Add(task);
+			lock (pending)
+			{
+				pending.RemoveAll(t => t.IsCompleted);
+				pending.Add(task);
+			}
 		}
 
 		async Task Get(string url)
