@@ -109,12 +109,6 @@ namespace UnityEngine
 			return new Vector3((pixel.x - Screen.width / 2f) * unit, (pixel.y - Screen.height / 2f) * unit, 0f);
 		}
 
-		public static Vector2 WorldToScreen(Vector3 point)
-		{
-			float unit = WorldHeight / Screen.height;
-			return new Vector2(point.x / unit + Screen.width / 2f, point.y / unit + Screen.height / 2f);
-		}
-
 		internal static IEnumerable<MonoBehaviour> Behaviours()
 		{
 			return scene.ToList().SelectMany(go => go.components.ToList()).OfType<MonoBehaviour>().Where(b => !b.destroyed);
@@ -236,11 +230,6 @@ namespace UnityEngine
 		public override int GetHashCode()
 		{
 			return base.GetHashCode();
-		}
-
-		public override string ToString()
-		{
-			return name;
 		}
 
 		/// <summary>
@@ -773,11 +762,6 @@ namespace UnityEngine
 		public static float deltaTime;
 		public static float smoothDeltaTime;
 		public static int frameCount;
-
-		public static float time
-		{
-			get { return (float)now; }
-		}
 	}
 
 	public static class Random
@@ -797,8 +781,6 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)System.Math.PI;
-
 		public static float Lerp(float a, float b, float t)
 		{
 			return a + (b - a) * System.Math.Clamp(t, 0f, 1f);

@@ -40,7 +40,7 @@ public class JobTests : Play
 	public void OriginalStartsFromTheStartScreen()
 	{
 		Launch();
-		EasyTouch.Touch(Engine.WorldToScreen(menu.ButtonOriginal.transform.position), () =>
+		EasyTouch.Touch(Pixel(menu.ButtonOriginal), () =>
 		{
 			scene.Wait(0.1f);
 			Assert.True(menu.ButtonOriginal.transform.localScale.x < 0.99f);

@@ -46,10 +46,18 @@ public abstract class Play : IDisposable
 		scene.Wait(2);
 	}
 
+	/// <summary>
+	/// Where an object is on the screen, in pixels.
+	/// </summary>
+	protected static Vector2 Pixel(GameObject button)
+	{
+		float unit = Screen.height / Engine.WorldHeight;
+		return new Vector2(Screen.width / 2f + button.transform.position.x * unit, Screen.height / 2f + button.transform.position.y * unit);
+	}
+
 	protected void Tap(GameObject button)
 	{
-		Vector2 pixel = Engine.WorldToScreen(button.transform.position);
-		scene.Tap(pixel.x, pixel.y);
+		scene.Tap(Pixel(button).x, Pixel(button).y);
 	}
 
 	protected void TapSide(GameObject line)
