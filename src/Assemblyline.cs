@@ -40,7 +40,7 @@ public class Assemblyline : MonoBehaviour
         // moves 0.04 units.
         float distance = Mathf.Lerp(0f, BlockSize, Time.smoothDeltaTime) * FKSingleton<Game>.Instance.GameSpeed;
         
-        // Over a copy, as _blocks is changed while the blocks are moved
+        // Over a copy, as _blocks is changed while the blocks are moved.
         new List<GameObject>(_blocks).ForEach(delegate(GameObject obj)
         {
             Vector3 localPosition = obj.transform.localPosition;

@@ -709,7 +709,8 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			task = Task.Run(() => Get(url));
+			string proxy = System.Environment.GetEnvironmentVariable("http_proxy");
+			task = Task.Run(() => Get(url, proxy));
 			lock (pending)
 			{
 				pending.RemoveAll(t => t.IsCompleted);
@@ -717,7 +718,7 @@ namespace UnityEngine
 			}
 		}
 
-		async Task Get(string url)
+		async Task Get(string url, string proxy)
 		{
 			try
 			{
@@ -727,7 +728,6 @@ namespace UnityEngine
 					bytes = File.ReadAllBytes(uri.LocalPath);
 					return;
 				}
-				string proxy = System.Environment.GetEnvironmentVariable("http_proxy");
 				bool useProxy = uri.Scheme == "http" && !string.IsNullOrEmpty(proxy);
 				using var handler = new HttpClientHandler { UseProxy = useProxy, Proxy = useProxy ? new WebProxy(proxy) : null };
 				using var client = new HttpClient(handler) { Timeout = System.TimeSpan.FromSeconds(10) };
