@@ -35,20 +35,18 @@ public class Data : FKSingleton<Data> {
 		if (FKSingleton<Game>.Instance.Playing) {
 			if (FKSingleton<Game>.Instance.TutorialLeft.Complete && FKSingleton<Game>.Instance.TutorialRight.Complete) {
 				if (!IsKitten(previousSprite) && UnityEngine.Random.value > KittenSpawnRandomizer) {
-					// Random.value can be 1.0, giving an index equal to Count, which is out of
-					// range.
-					return Kittens[Mathf.FloorToInt((UnityEngine.Random.value) * Kittens.Count)];
+					return Kittens[UnityEngine.Random.Range(0, Kittens.Count)];
 				}
 				else {
-					return Foods[Mathf.FloorToInt((UnityEngine.Random.value) * Foods.Count)];
+					return Foods[UnityEngine.Random.Range(0, Foods.Count)];
 				}
 			}
 			else {
-				return Kittens[Mathf.FloorToInt((UnityEngine.Random.value) * Kittens.Count)];
+				return Kittens[UnityEngine.Random.Range(0, Kittens.Count)];
 			}
 		}
 		else {
-			return Foods[Mathf.FloorToInt((UnityEngine.Random.value) * Foods.Count)];
+			return Foods[UnityEngine.Random.Range(0, Foods.Count)];
 		}
 	}
 	

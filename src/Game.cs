@@ -389,6 +389,9 @@ public class Game : FKSingleton<Game>
 			// Hide the personal best
 			iTween.ScaleTo(PersonalBest, Vector3.zero, 0.5f);
 
+			// Hide the banners that game over showed
+			HideBanners();
+
 			// Play buzzer sound
 			FKSingleton<SoundManager>.Instance.Buzzer.Play();
 

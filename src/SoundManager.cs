@@ -55,7 +55,7 @@ public class SoundManager : FKSingleton<SoundManager>
 	public AudioClip GetKittenSound()
 	{
 		// Picks a clip at random from KittenAudios, which must not be empty.
-		return KittenAudios[Mathf.FloorToInt(UnityEngine.Random.value*KittenAudios.Length)];
+		return KittenAudios[UnityEngine.Random.Range(0, KittenAudios.Length)];
 	}
 	//
 	// Called by button

@@ -23,7 +23,7 @@ public class WWWTextureLoader : EventDispatcher
     {
         WWW request = new WWW(_url);
         yield return request;
-        // Dispatches only after the request completes, then reads the texture.
-        dispatch("loaded", request.texture);
+        // Dispatches only after the request completes, with the texture, or null when it failed.
+        dispatch("loaded", request.error == null ? request.texture : null);
     }
 }

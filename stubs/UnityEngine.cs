@@ -773,6 +773,11 @@ namespace UnityEngine
 			get { return (float)random.NextDouble(); }
 		}
 
+		public static int Range(int min, int max)
+		{
+			return random.Next(min, max);
+		}
+
 		public static void InitState(int seed)
 		{
 			random = new System.Random(seed);

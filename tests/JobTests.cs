@@ -174,6 +174,7 @@ public class JobTests : Play
 		scene.Wait(1f);
 
 		Assert.True(game.Playing);
+		Assert.Contains("ad banner hidden: UpperCenter", output.ToString());
 		Assert.Equal(Game.GameMode.Original, game.Mode);
 		Assert.Equal("0", game.ScoreText.text);
 		Assert.Empty(GameObject.FindGameObjectsWithTag("savedkitten"));

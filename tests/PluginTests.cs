@@ -32,24 +32,30 @@ public class PluginTests : Play
 		Assert.Equal(hits.Length, proxy.Hits(0).Length);
 	}
 
-	[Fact]
-	public void ATextureLoaderHandsTheLoadedBytesToItsListeners()
+	static object Load(string url)
 	{
-		string file = Path.GetTempFileName();
-		File.WriteAllBytes(file, new byte[] { 137, 80, 78, 71 });
-		Engine.Reset();
-		Texture2D loaded = null;
+		object loaded = url;
 		WWWTextureLoader loader = WWWTextureLoader.Create();
-		loader.addEventListener("loaded", texture => loaded = (Texture2D)texture);
-		loader.LoadTexture(new Uri(file).AbsoluteUri);
-		for (int i = 0; i < 300 && loaded == null; i++)
+		loader.addEventListener("loaded", texture => loaded = texture);
+		loader.LoadTexture(url);
+		for (int i = 0; i < 300 && loaded == (object)url; i++)
 		{
 			Engine.Step(1f / GameScene.StepsPerSecond);
 			Thread.Sleep(10);
 		}
-		File.Delete(file);
+		return loaded;
+	}
 
-		Assert.Equal(new byte[] { 137, 80, 78, 71 }, loaded.GetRawTextureData());
+	[Fact]
+	public void ATextureLoaderHandsTheLoadedBytesOrNothingOnAFailureToItsListeners()
+	{
+		string file = Path.GetTempFileName();
+		File.WriteAllBytes(file, new byte[] { 137, 80, 78, 71 });
+		Engine.Reset();
+		Assert.Equal(new byte[] { 137, 80, 78, 71 }, ((Texture2D)Load(new Uri(file).AbsoluteUri)).GetRawTextureData());
+
+		File.Delete(file);
+		Assert.Null(Load(new Uri(file).AbsoluteUri));
 	}
 
 	[Fact]
