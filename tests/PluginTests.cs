@@ -34,11 +34,12 @@ public class PluginTests : Play
 
 	static object Load(string url)
 	{
-		object loaded = url;
+		object loaded = null;
+		bool heard = false;
 		WWWTextureLoader loader = WWWTextureLoader.Create();
-		loader.addEventListener("loaded", texture => loaded = texture);
+		loader.addEventListener("loaded", texture => { loaded = texture; heard = true; });
 		loader.LoadTexture(url);
-		for (int i = 0; i < 300 && loaded == (object)url; i++)
+		for (int i = 0; i < 300 && !heard; i++)
 		{
 			Engine.Step(1f / GameScene.StepsPerSecond);
 			Thread.Sleep(10);
