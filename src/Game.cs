@@ -442,11 +442,11 @@ public class Game : FKSingleton<Game>
 				// Swing the tong on both lines
 				if (gesture.position.x < Screen.width/2)
 				{
-					leftAssemblyLine.SendMessage("SwingPedal", (Assemblyline) bottomAssemblyLine.GetComponent<Assemblyline>(), SendMessageOptions.DontRequireReceiver);
+					leftAssemblyLine.SendMessage("SwingPedal", bottomAssemblyLine.GetComponent<Assemblyline>(), SendMessageOptions.DontRequireReceiver);
 				}
 				else
 				{
-					rightAssemblyLine.SendMessage("SwingPedal", (Assemblyline)topAssemblyLine.GetComponent<Assemblyline>(), SendMessageOptions.DontRequireReceiver);
+					rightAssemblyLine.SendMessage("SwingPedal", topAssemblyLine.GetComponent<Assemblyline>(), SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			else
@@ -455,7 +455,7 @@ public class Game : FKSingleton<Game>
 				if (TutorialLeft.Visible && gesture.position.x < Screen.width/2)
 				{
 					// Swing left line
-					leftAssemblyLine.SendMessage("SwingPedal", (Assemblyline) bottomAssemblyLine.GetComponent<Assemblyline>(), SendMessageOptions.DontRequireReceiver);
+					leftAssemblyLine.SendMessage("SwingPedal", bottomAssemblyLine.GetComponent<Assemblyline>(), SendMessageOptions.DontRequireReceiver);
 					// ShowTutorial slowed the game to 0.1. Finishing a tutorial step restores the
 					// normal starting speed.
 					SetSpeed(StartSpeed, 0.5f);
@@ -470,7 +470,7 @@ public class Game : FKSingleton<Game>
 				}
 				else if (TutorialRight.Visible && gesture.position.x > Screen.width/2)
 				{
-					rightAssemblyLine.SendMessage("SwingPedal", (Assemblyline) topAssemblyLine.GetComponent<Assemblyline>(), SendMessageOptions.DontRequireReceiver);
+					rightAssemblyLine.SendMessage("SwingPedal", topAssemblyLine.GetComponent<Assemblyline>(), SendMessageOptions.DontRequireReceiver);
 					SetSpeed(StartSpeed, 0.5f);
 
 					TutorialRight.CompleteTutorial();
@@ -528,7 +528,7 @@ public class Game : FKSingleton<Game>
 			_endingGame = false;
 
 			// Reset the old blocks
-			foreach (AssemblylineBlock block in FindObjectsOfType<AssemblylineBlock>() as AssemblylineBlock[])
+			foreach (AssemblylineBlock block in FindObjectsOfType<AssemblylineBlock>())
 			{
 				block.spriteRenderer.sprite = FKSingleton<Data>.Instance.GetRandomSprite();
 			}
@@ -539,9 +539,9 @@ public class Game : FKSingleton<Game>
 			}
 
 			// Destroy the animating kittens
-			foreach (KittenAnimator kil in FindObjectsOfType<KittenAnimator>() as KittenAnimator[])
+			foreach (KittenAnimator kittenAnimator in FindObjectsOfType<KittenAnimator>())
 			{
-				Destroy(kil.gameObject);
+				Destroy(kittenAnimator.gameObject);
 			}
 
 			// Destroy the saved kittens
@@ -567,7 +567,7 @@ public class Game : FKSingleton<Game>
 			_endingGame = false;
 
 			// Reset the old blocks
-			foreach (AssemblylineBlock block in FindObjectsOfType<AssemblylineBlock>() as AssemblylineBlock[])
+			foreach (AssemblylineBlock block in FindObjectsOfType<AssemblylineBlock>())
 			{
 				block.spriteRenderer.sprite = FKSingleton<Data>.Instance.GetRandomSprite();
 			}
@@ -578,9 +578,9 @@ public class Game : FKSingleton<Game>
 			}
 
 			// Destroy the animating kittens
-			foreach (KittenAnimator kil in FindObjectsOfType<KittenAnimator>() as KittenAnimator[])
+			foreach (KittenAnimator kittenAnimator in FindObjectsOfType<KittenAnimator>())
 			{
-				Destroy(kil.gameObject);
+				Destroy(kittenAnimator.gameObject);
 			}
 
 			// Destroy the saved kittens
