@@ -54,9 +54,9 @@ public class Assemblyline : MonoBehaviour
                 _blocks.Remove(obj);
 
                 GameObject firstBlock = _blocks[0];
-                Vector3 localPosition2 = firstBlock.transform.localPosition;
-                localPosition2.y = localPosition2.y + BlockSize;
-                obj.transform.localPosition = localPosition2;
+                Vector3 recycledPosition = firstBlock.transform.localPosition;
+                recycledPosition.y = recycledPosition.y + BlockSize;
+                obj.transform.localPosition = recycledPosition;
 
                 _blocks.Insert(0, obj);
                 // Randomizes only while spawning, playing and both tutorials done; otherwise the
@@ -80,9 +80,9 @@ public class Assemblyline : MonoBehaviour
                 _blocks.Remove(obj);
 
                 GameObject lastBlock = _blocks[_blocks.Count - 1];
-                Vector3 localPosition3 = lastBlock.transform.localPosition;
-                localPosition3.y = localPosition3.y - BlockSize + distance;
-                obj.transform.localPosition = localPosition3;
+                Vector3 recycledPosition = lastBlock.transform.localPosition;
+                recycledPosition.y = recycledPosition.y - BlockSize + distance;
+                obj.transform.localPosition = recycledPosition;
 
                 _blocks.Add(obj);
                 if (_canSpawn && FKSingleton<Game>.Instance.Playing && FKSingleton<Game>.Instance.TutorialLeft.Complete && FKSingleton<Game>.Instance.TutorialRight.Complete)
@@ -106,20 +106,19 @@ public class Assemblyline : MonoBehaviour
             _blocks.Remove(obj);
         });
 
-        float blockPosition = BlockSize;
         // Loop rounds up; e.g. distance 5.5 with BlockSize 1 makes 6 blocks. BlockSize must be
         // above zero.
-        float numBlocks = Vector3.Distance(this.StartPoint.transform.position, this.EndPoint.transform.position) / blockPosition;
+        float numBlocks = Vector3.Distance(this.StartPoint.transform.position, this.EndPoint.transform.position) / BlockSize;
         for (int i = 0; i < numBlocks; i++)
         {
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.BlockPrefab, this.StartPoint.transform.position, base.transform.rotation);
-            gameObject.transform.parent = base.transform;
-            gameObject.SendMessage("RandomizeSprite", this.BlockPrefab.GetComponent<AssemblylineBlock>(), SendMessageOptions.DontRequireReceiver);
-            Vector3 localPosition = gameObject.transform.localPosition;
+            GameObject block = (GameObject)UnityEngine.Object.Instantiate(this.BlockPrefab, this.StartPoint.transform.position, base.transform.rotation);
+            block.transform.parent = base.transform;
+            block.SendMessage("RandomizeSprite", this.BlockPrefab.GetComponent<AssemblylineBlock>(), SendMessageOptions.DontRequireReceiver);
+            Vector3 localPosition = block.transform.localPosition;
             // Block i sits i*BlockSize below StartPoint, so index 0 is the top.
-            localPosition.y -= (float)i * blockPosition;
-            gameObject.transform.localPosition = localPosition;
-            this._blocks.Add(gameObject);
+            localPosition.y -= i * BlockSize;
+            block.transform.localPosition = localPosition;
+            this._blocks.Add(block);
         }
     }
 
