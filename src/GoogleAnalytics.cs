@@ -41,7 +41,7 @@ public class GoogleAnalytics : FKSingleton<GoogleAnalytics>
 			track += "&t=screenview";
 
 			// Creating the WWW starts the request. The response is never read.
-			WWW www = new WWW(track);
+			new WWW(track);
 		}
 	}
 
@@ -60,7 +60,7 @@ public class GoogleAnalytics : FKSingleton<GoogleAnalytics>
 			// bijv Settings Screen
 			track += "&ev=" + value.ToString();
 
-			WWW www = new WWW(track);
+			new WWW(track);
 		}
 	}
 }
