@@ -168,8 +168,8 @@ public class Game : FKSingleton<Game>
 	}
 
 	/// <summary>
-	/// Called once per object that gets past the saw. It adds to the score, flags a new personal
-	/// best and adjusts speed according to the mode.
+	/// Called once per kitten knocked off a belt. It adds to the score, flags a new personal best
+	/// and adjusts speed according to the mode.
 	/// </summary>
 	void KittenSaved(Sprite savedKitten)
 	{
@@ -251,7 +251,7 @@ public class Game : FKSingleton<Game>
 	}
 
 	/// <summary>
-	/// Reached through SendMessage from Saw.
+	/// Reached through SendMessage from Saw and AssemblylineBlock.
 	/// </summary>
 	void GameOver()
 	{
