@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, through the game's own classes in the start's scene.
+/// The rules that play rests on, through the game's own classes in the start's scene.
 /// </summary>
 public class RulesTests : Play
 {

@@ -3,9 +3,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of the plan, through the scene that the start builds, its loop and touches.
+/// One test for each thing the game offers a player, through the scene that the start builds, its
+/// loop and touches.
 /// </summary>
-public class JobTests : Play
+public class GameTests : Play
 {
 	[Fact]
 	public void FreeStartShowsTheBestsWithTheBeltsRunningAndHiddenBanners()
