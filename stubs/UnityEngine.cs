@@ -790,11 +790,6 @@ namespace UnityEngine
 		{
 			return a + (b - a) * System.Math.Clamp(t, 0f, 1f);
 		}
-
-		public static int FloorToInt(float f)
-		{
-			return (int)System.Math.Floor(f);
-		}
 	}
 
 	public static class Debug
